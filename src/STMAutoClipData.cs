@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset holding a single audio clip, created from the Super Text Mesh menu.
+/// </summary>
+[CreateAssetMenu(fileName = "New Auto Clip Data", menuName = "Super Text Mesh/Audo Clip Data", order = 1)]
+public class STMAutoClipData : ScriptableObject
+{
+    public AudioClip clip;
+}
