@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using HyperCasual;
-using HyperCasual.Ads;
 using HyperCasual.Vibration;
 using MoreMountains.NiceVibrations;
 
