@@ -143,7 +143,7 @@ public static class GameScene
         GameObject bodyPart = Obj("SnakeBodyPart", prefabs);
         bodyPart.tag = "PlayerTail";
         SphereCollider bodyCollider = bodyPart.AddComponent<SphereCollider>();
-        bodyCollider.radius = 1f;
+        bodyCollider.radius = 2f;
         bodyCollider.enabled = false;
         MeshRenderer bodyRenderer = Model(bodyPart, "BodyParts");
 
@@ -399,7 +399,7 @@ public static class GameScene
         pc.texTrailSpeed01 = blank;
         pc.texTrailSpeed02 = blank;
         pc.snakeBodyPart = bodyPart;
-        pc.minDistanceBetweenBodyParts = 2;
+        pc.minDistanceBetweenBodyParts = 3.5f;
         pc.ParSpeed = parSpeed;
         pc.skinButton = skinButton.gameObject;
 

@@ -370,7 +370,10 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Cloner).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || (!engineType && !f.IsPublic)) continue;
+#pragma warning disable SYSLIB0050 // [NonSerialized] marks the engine's own bookkeeping, which a copy does not take
+
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (!engineType && !f.IsPublic)) continue;
+#pragma warning restore SYSLIB0050
 					f.SetValue(target, Remap(f.GetValue(source), map));
 				}
 			}
