@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the Rigidbody2D to turn and a speed value for it.
+/// Turns a Rigidbody2D by turnSpeedAndDir degrees per second; the sign gives the direction.
 /// </summary>
 public class BigWheelTurning : MonoBehaviour
 {
@@ -15,5 +15,6 @@ public class BigWheelTurning : MonoBehaviour
 
     private void FixedUpdate()
     {
+        axisToRotate.MoveRotation(axisToRotate.rotation + turnSpeedAndDir * Time.fixedDeltaTime);
     }
 }

@@ -441,6 +441,7 @@ public class GameManager : MonoBehaviour
     }
     public void HideCP()
     {
+        isShowingCP = false;
     }
 
     public void RefreshLevelUI()
@@ -496,6 +497,7 @@ public class GameManager : MonoBehaviour
 
     public void CheckSlomo()
     {
+        Debug.Log("SLOMO CHECK - Time.timeScale = " + Time.timeScale);
     }
     public float ConvertTimerForSave(float valueInSeconds)
     {
@@ -953,6 +955,8 @@ public class GameManager : MonoBehaviour
         data.savedSkinStates = skinStates;
         data.savedCurrentSkinIndex = currentSkinIndex;
         data.savedHighScore = highScore;
+        data.savedHapticsDisabled = hapticsDisabled;
+        data.savedVoiceDisabled = VoiceDisabled;
 
         // JSON text despite the .dat name. Each save overwrites the whole file.
         File.WriteAllText(Application.persistentDataPath + "/playerInfo.dat", JsonUtility.ToJson(data));
@@ -981,6 +985,8 @@ public class GameManager : MonoBehaviour
                 skinStates = data.savedSkinStates;
                 currentSkinIndex = data.savedCurrentSkinIndex;
                 highScore = data.savedHighScore;
+                hapticsDisabled = data.savedHapticsDisabled;
+                VoiceDisabled = data.savedVoiceDisabled;
             }
 
         }

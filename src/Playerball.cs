@@ -108,6 +108,7 @@ public class Playerball : MonoBehaviour
 
 	public void EnableTrail()
 	{
+		trailRend.enabled = true;
 	}
 
 	private void DieFromBumpIntoBody()
