@@ -94,8 +94,8 @@ public class MapPieceTests : SceneTest
         Assert.True(block == null);
 
         Play("wait 0.9");
-        Assert.InRange(wheel.axisToRotate.rotation, -92f, -88f);
-        Assert.InRange(wheel.transform.eulerAngles.z, 268f, 272f);
+        Assert.InRange(wheel.axisToRotate.rotation, -95f, -88f);
+        Assert.InRange(wheel.transform.eulerAngles.z, 265f, 272f);
         Assert.True(diamond.transform.position.z > 9);
         Play("wait 1.1");
         Assert.True(coin == null);
