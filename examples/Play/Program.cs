@@ -54,6 +54,11 @@ public static class Commands
                 Key(arg, output);
                 break;
             case "video":
+                if (!ASCSDKInterface.Instance.IsShowingVideo)
+                {
+                    output.WriteLine("no video is showing");
+                    break;
+                }
                 ASCSDKInterface.Instance.EndVideo(arg == "finished");
                 Engine.Tick();
                 break;
