@@ -146,8 +146,7 @@ namespace UnityEngine
 	{
 		float emissionRate = 10f;
 
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
+		public void Play() { }
 		public EmissionModule emission => new EmissionModule(this);
 
 		/// <summary>A handle onto the system's emission settings, as the engine's module structs are.</summary>
@@ -167,8 +166,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float pitch { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = enabled && clip != null;
+		public void Play() { }
 	}
 
 	public class Sprite : Object

@@ -168,10 +168,9 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
 
 		internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
-		internal Vector2 Center => transform.TransformPoint(offset);
+		internal Vector2 Center => transform.position;
 		internal abstract Vector2 HalfExtents { get; }
 		internal Rigidbody2D Body
 		{
@@ -213,11 +212,11 @@ namespace UnityEngine
 
 		public Vector2 velocity { get; set; }
 		public float rotation { get; set; }
-		public float mass { get; set; } = 1f;
 
+		// Bodies weigh one unit of mass, so an impulse is a change of velocity.
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
-			if (mode == ForceMode2D.Impulse) velocity += force * (1f / mass);
+			if (mode == ForceMode2D.Impulse) velocity += force;
 			else this.force += force;
 		}
 
@@ -225,7 +224,7 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			velocity += force * (dt / mass);
+			velocity += force * dt;
 			force = Vector2.zero;
 			if (targetRotation.HasValue) rotation = targetRotation.Value;
 			targetRotation = null;
