@@ -78,12 +78,11 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		bool isEnabled = true;
 		[NonSerialized] Material instance;
 		Material shared;
 		MaterialPropertyBlock block = new MaterialPropertyBlock();
 
-		public bool enabled { get => isEnabled; set => isEnabled = value; }
+		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get => shared; set { shared = value; instance = null; } }
 		// The first read makes this renderer its own copy of the shared material, as the engine does.
 		public Material material

@@ -303,7 +303,7 @@ namespace UnityEngine
 	{
 		public static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
 		{
-			if (original is ScriptableObject || !(original is GameObject || original is Component))
+			if (!(original is GameObject || original is Component))
 			{
 				throw new ArgumentException("The stand-in instantiates game objects and components only");
 			}

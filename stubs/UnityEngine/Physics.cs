@@ -10,12 +10,10 @@ namespace UnityEngine
 {
 	public abstract class Collider : Component
 	{
-		bool isEnabled = true;
-
-		public bool enabled { get => isEnabled; set => isEnabled = value; }
+		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 
-		internal bool Live => isEnabled && !destroyed && gameObject.activeInHierarchy;
+		internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
 		internal abstract Vector3 Center { get; }
 		internal abstract float BoundingRadius { get; }
 		internal abstract bool Raycast(Ray ray, out float distance);
