@@ -24,6 +24,7 @@ public class CamShaker : MonoBehaviour
     void Start()
     {
         initialLocalPos = transform.localPosition;
+        targetPos = initialLocalPos;
         trembleEachNFrame = 3;
         currentFrameCount = 0;
 
@@ -77,7 +78,7 @@ public class CamShaker : MonoBehaviour
 
         while(progress < duration)
         {
-            cam.transform.localPosition = Vector3.Lerp(bumpedPos, neutralPos, progress);
+            cam.transform.localPosition = Vector3.Lerp(bumpedPos, neutralPos, progress / duration);
             progress += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }

@@ -209,7 +209,8 @@ namespace UnityEngine
 		float? targetRotation;
 
 		public Vector2 velocity { get; set; }
-		public float rotation { get; set; }
+		// In the engine a body's rotation is its transform's z angle.
+		public float rotation { get => transform.eulerAngles.z; set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
 
 		// Bodies weigh one unit of mass, so an impulse is a change of velocity.
 		public void AddForce(Vector2 force, ForceMode2D mode)
@@ -227,8 +228,6 @@ namespace UnityEngine
 			if (targetRotation.HasValue) rotation = targetRotation.Value;
 			targetRotation = null;
 			transform.position += (Vector3)(velocity * dt);
-			Vector3 e = transform.eulerAngles;
-			transform.eulerAngles = new Vector3(e.x, e.y, rotation);
 		}
 	}
 

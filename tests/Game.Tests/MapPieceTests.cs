@@ -81,6 +81,7 @@ public class MapPieceTests : SceneTest
         block.AddComponent<BoxCollider2D>();
 
         BigWheelTurning wheel = Piece<BigWheelTurning>(600);
+        wheel.transform.eulerAngles = new Vector3(0, 0, 30);
         wheel.axisToRotate = wheel.gameObject.AddComponent<Rigidbody2D>();
         wheel.turnSpeedAndDir = -90;
 
@@ -94,8 +95,7 @@ public class MapPieceTests : SceneTest
         Assert.True(block == null);
 
         Play("wait 0.9");
-        Assert.InRange(wheel.axisToRotate.rotation, -95f, -88f);
-        Assert.InRange(wheel.transform.eulerAngles.z, 265f, 272f);
+        Assert.InRange(wheel.transform.eulerAngles.z, 295f, 302f);
         Assert.True(diamond.transform.position.z > 9);
         Play("wait 1.1");
         Assert.True(coin == null);
@@ -168,9 +168,11 @@ public class MapPieceTests : SceneTest
         fovSetter.extraFov = 7;
 
         CamShaker shaker = Piece<CamShaker>(0);
+        Vector3 rest = new Vector3(2, 3, -4);
+        shaker.transform.localPosition = rest;
         shaker.cam = new GameObject("ShakenCam");
         shaker.cam.transform.SetParent(shaker.transform);
-        shaker.trembleStrength = 1;
+        shaker.trembleStrength = 0.7f;
         shaker.bumpStrength = 3;
 
         FadeOutManager fadeManager = Find<FadeOutManager>();
@@ -219,9 +221,14 @@ public class MapPieceTests : SceneTest
         float fov = Find<Camera>().fieldOfView;
         target.transform.position = new Vector3(1, 2, 3);
 
-        Play("wait 0.25");
+        for (int frame = 0; frame < 15; frame++)
+        {
+            Engine.Tick();
+            Vector3 offset = shaker.cam.transform.localPosition - rest;
+            Assert.True(Mathf.Abs(offset.x) <= 0.7f && Mathf.Abs(offset.y) <= 0.7f && Mathf.Abs(offset.z) <= 0.7f, offset.ToString());
+        }
         Assert.Equal(GameManager.camDefaultFov + 7, camMover.GetDefaultFov(), 3);
-        Assert.NotEqual(Vector3.zero, shaker.cam.transform.localPosition);
+        Assert.NotEqual(rest, shaker.cam.transform.localPosition);
         Assert.InRange(fadeManager.sleekSettingsObj.colorize.a, 100, 160);
         Assert.InRange(confetti.transform.position.y, 1.3f, 1.5f);
         Assert.Equal(new Vector3(1, 2, 3), follower.transform.position);
@@ -235,11 +242,12 @@ public class MapPieceTests : SceneTest
 
         shaker.SetTremble(false);
         shaker.StartCoroutine(shaker.Bump());
-        Assert.Equal(3f, shaker.cam.transform.localPosition.y, 3);
+        Assert.Equal(6f, shaker.cam.transform.localPosition.y, 3);
         fadeManager.enabled = false;
         Assert.Equal(0, fadeManager.sleekSettingsObj.colorize.a);
         Play("wait 0.6");
-        Assert.InRange(shaker.cam.transform.localPosition.y, 1.4f, 1.6f);
+        // Back at rest but for the last frame's step (a thirtieth of the bump).
+        Assert.InRange(shaker.cam.transform.localPosition.y, 3f, 3.11f);
         Assert.True(scoreFeedback.activeSelf);
 
         Play("wait 2.2");
