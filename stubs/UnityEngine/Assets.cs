@@ -96,7 +96,6 @@ namespace UnityEngine
 				}
 				return instance;
 			}
-			set { shared = instance = value; }
 		}
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
@@ -187,8 +186,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

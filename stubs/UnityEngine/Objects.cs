@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Object
 	{
@@ -27,12 +27,9 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => o != null;
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, null, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Clone(original, parent, position, rotation);
@@ -163,12 +160,11 @@ namespace UnityEngine
 
 		public GameObject gameObject { get => owner; internal set => owner = value; }
 		public Transform transform => owner?.transform;
-		public string tag { get => owner.tag; set => owner.tag = value; }
-		public override string name { get => owner != null ? owner.name : base.name; set { if (owner != null) owner.name = value; else base.name = value; } }
+		public string tag => owner.tag;
+		public override string name => owner != null ? owner.name : base.name;
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 	}
 
 	public class Behaviour : Component
@@ -230,7 +226,7 @@ namespace UnityEngine
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Transform parent { get => parentTransform; set => SetParent(value, true); }
+		public Transform parent => parentTransform;
 		public Transform root => parentTransform == null ? this : parentTransform.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
@@ -262,11 +258,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
-		}
+		public void Rotate(Vector3 eulers, Space relativeTo) => localRotation = localRotation * Quaternion.Euler(eulers);
 
 		public void Translate(Vector3 translation) => position += rotation * translation;
 

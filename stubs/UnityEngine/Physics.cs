@@ -63,10 +63,9 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 
-		internal override Vector3 Center => transform.TransformPoint(center);
+		internal override Vector3 Center => transform.position;
 		internal override float BoundingRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
 
 		internal override bool Raycast(Ray ray, out float distance)
@@ -87,9 +86,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public static class Physics
@@ -110,7 +107,7 @@ namespace UnityEngine
 				if (c.Raycast(ray, out float d) && d <= best)
 				{
 					best = d;
-					hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, distance = d, collider = c };
+					hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, collider = c };
 				}
 			}
 			return hitInfo.collider != null;
@@ -161,7 +158,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Impulse }
 
 	public abstract class Collider2D : Behaviour
 	{
@@ -200,12 +197,10 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject { get; internal set; }
-		public Collider2D collider { get; internal set; }
 	}
 
 	public class Rigidbody2D : Component
 	{
-		Vector2 force;
 		float? targetRotation;
 
 		public Vector2 velocity { get; set; }
@@ -213,18 +208,12 @@ namespace UnityEngine
 		public float rotation { get => transform.eulerAngles.z; set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
 
 		// Bodies weigh one unit of mass, so an impulse is a change of velocity.
-		public void AddForce(Vector2 force, ForceMode2D mode)
-		{
-			if (mode == ForceMode2D.Impulse) velocity += force;
-			else this.force += force;
-		}
+		public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
 
 		public void MoveRotation(float angle) => targetRotation = angle;
 
 		internal void Integrate(float dt)
 		{
-			velocity += force * dt;
-			force = Vector2.zero;
 			if (targetRotation.HasValue) rotation = targetRotation.Value;
 			targetRotation = null;
 			transform.position += (Vector3)(velocity * dt);
@@ -283,7 +272,7 @@ namespace UnityEngine
 		{
 			if (!self.Live || !other.Live) return;
 			if (self.isTrigger || other.isTrigger) Engine.SendToObject(self.gameObject, "OnTriggerEnter2D", other);
-			else Engine.SendToObject(self.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject, collider = other });
+			else Engine.SendToObject(self.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
 		}
 	}
 }
