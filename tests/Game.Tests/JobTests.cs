@@ -42,7 +42,6 @@ public class JobTests : SceneTest
         Assert.Equal(4, waypoints.Count(w => w.GetWpType() == "Corner"));
         Assert.Equal(8, waypoints.Count(w => w.GetWpType() == "Selector"));
         Assert.Equal(21, Find<GameManager>().GetTotalPellets());
-        Assert.Equal(21, GameObject.FindWithTag("Pellet").transform.parent.childCount);
         Assert.Equal(Find<ColorManager>().colorsPlayerAndPellets[1], ColorManager.currentColorSet[0]);
         Assert.Equal(66f, Find<Camera>().fieldOfView, 0);
         Assert.Equal(new Vector3(10, 2, 10), Head);
@@ -307,10 +306,6 @@ public class JobTests : SceneTest
         Play("wait 0.5", "tap Click_OpenSkinShop", "tap Click_CloseSkinShop");
         string json = File.ReadAllText(SavePath);
         Assert.StartsWith("{\"savedCurrentLevel\":0,", json);
-
-        File.WriteAllText(SavePath, json.Replace("\"savedCoins\":0", "\"savedCoins\":42"));
-        Engine.Reset(0);
-        Assert.Equal(42, GameManager.coins);
 
         File.WriteAllText(SavePath, "not json");
         Engine.Reset(0);

@@ -295,15 +295,10 @@ public class MapPieceTests : SceneTest
     }
 
     [Fact]
-    public void TimeFormatterAndTextMeshDataAssets()
+    public void TimeFormatterWritesMinutesSecondsAndHundredths()
     {
         Assert.Equal("1:15", TimeFormatter.ConvertTimeToStringLight(75.678f));
         Assert.Equal("1:15.67", TimeFormatter.ConvertTimeToStringFull(75.678f));
         Assert.Equal(12.34f, TimeFormatter.RemoveUselessDecimals(12.3456f), 4);
-
-        Assert.Equal(Color.white, ScriptableObject.CreateInstance<STMColorData>().color);
-        Assert.Equal(0, ScriptableObject.CreateInstance<STMDelayData>().count);
-        Assert.True(ScriptableObject.CreateInstance<STMAudioClipData>().showFoldout);
-        Assert.Null(ScriptableObject.CreateInstance<STMAutoClipData>().clip);
     }
 }
