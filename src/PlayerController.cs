@@ -163,6 +163,12 @@ public class PlayerController : MonoBehaviour
         AddBodyPart();
         AddBodyPart();
 
+        // Every snapshot starts as the spawn, so a revive before three Selectors goes back there.
+        for (int i = 0; i < 3; i++)
+        {
+            BackupAllPositionsForRevive();
+        }
+
         AssignSnakeGradientType();          //we assign the type of colors we get from the gradient - by default we take close-by colored bodyparts
 
         // Must run after AssignSnakeGradientType, because it reads bodyColorVariator and
@@ -559,7 +565,8 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Rotates three snapshots, oldest first, so each slot takes the next newer one before it is
-    /// overwritten; revive restores the oldest, three Selectors back.
+    /// overwritten; revive restores the oldest, three Selectors back (or fewer, back to the spawn
+    /// or the last restore).
     /// </summary>
     public void BackupAllPositionsForRevive()
     {
@@ -644,6 +651,12 @@ public class PlayerController : MonoBehaviour
 		player.transform.rotation = playerRot_Backup3;
 		previousDirection = previousDirectionBackup3;
 
+        // The restored state replaces every snapshot, since the newer ones may hold parts
+        // destroyed above.
+        for (int i = 0; i < 3; i++)
+        {
+            BackupAllPositionsForRevive();
+        }
 
 
 	}

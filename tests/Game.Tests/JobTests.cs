@@ -289,11 +289,22 @@ public class JobTests : SceneTest
         Play("key S");
         Assert.Equal(1f, Time.timeScale);
 
+        // Before three Selectors the oldest snapshot is the spawn.
+        Swipes("up");
+        Play("key Space");
+        Assert.Equal(new Vector3(10, 2, 10), Head);
+        Assert.Equal(4, Find<PlayerController>().GetBodyPartsNumber());
+
         Swipes("up", "left", "right", "down");
         Assert.Equal(new Vector3(10, 2, 0), Head);
         // The oldest of three snapshots: the left side's junction.
         Play("key Space");
         Assert.Equal(new Vector3(0, 2, 10), Head);
+        // A second restore after one more Selector keeps to parts that still exist.
+        Swipes("down");
+        Play("key Space", "wait 0.1");
+        Assert.Equal(new Vector3(0, 2, 10), Head);
+        Assert.Equal(Commands.FindAll<Transform>().Count(t => t.name.StartsWith("Snake_")), Find<PlayerController>().GetBodyPartsNumber());
 
         Play("key Escape");
         Assert.True(Engine.QuitRequested);
