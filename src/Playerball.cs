@@ -240,7 +240,7 @@ public class Playerball : MonoBehaviour
 		CoroutineIsRunning = true;
 		Vector3 pos = tailObject.transform.position + new Vector3(0f, 20f, 0f);
 		scoreFeedback3dText.transform.position = pos;
-		SuperTextMesh scoreText = scoreFeedback3dText.GetComponentInChildren<SuperTextMesh>();
+		SuperTextMesh scoreText = scoreFeedback3dText.GetComponentInChildren<SuperTextMesh>(true);
 		string nearTailTxt = NearTailText();
 		scoreText.text = nearTailTxt + "\n+ 100";
 		// Set before the delay so further tail triggers during the wait cannot start a second
@@ -285,6 +285,7 @@ public class Playerball : MonoBehaviour
 		// A fresh copy is spawned per kill so several scores can show at once without sharing the
 		// tail-bonus text object.
 		GameObject gameObject = Object.Instantiate(scoreFeedback3dText, position, Quaternion.identity);
+		gameObject.SetActive(true);
 		SuperTextMesh componentInChildren = gameObject.GetComponentInChildren<SuperTextMesh>();
 		componentInChildren.text = "+" + num;
 		componentInChildren.size = 12f;

@@ -179,10 +179,12 @@ public static class GameScene
         GameObject particleSweat = Obj("ParticleSweat", head.transform, false);
         ParticleSystem reaction = Particles("ReactionParticle", null);
 
-        // The score feedback: the text itself, and a child that animates it and then hides it.
-        GameObject scoreFeedback = new GameObject("ScoreFeedback");
-        scoreFeedback.AddComponent<SuperTextMesh>().size = 8;
-        TextAnim textAnim = Obj("ScoreFeedbackAnim", scoreFeedback.transform).AddComponent<TextAnim>();
+        // The score feedback, hidden until it is first shown: a child with the text, which
+        // animates it and then hides the parent.
+        GameObject scoreFeedback = Obj("ScoreFeedback", null, false);
+        GameObject scoreFeedbackText = Obj("ScoreFeedbackText", scoreFeedback.transform);
+        scoreFeedbackText.AddComponent<SuperTextMesh>().size = 8;
+        TextAnim textAnim = scoreFeedbackText.AddComponent<TextAnim>();
         textAnim.speed = 10;
         textAnim.enabled = false;
 

@@ -213,7 +213,8 @@ public class MapPieceTests : SceneTest
         GameObject revivePanel = Find<GameManager>().revive;
         revivePanel.SetActive(true);
         Image cooldown = revivePanel.GetComponentInChildren<ReviveButtonCD>().reviveCdImage;
-        GameObject scoreFeedback = Find<SuperTextMesh>().gameObject;
+        GameObject scoreFeedback = Find<Playerball>().scoreFeedback3dText;
+        scoreFeedback.SetActive(true);
         TextAnim textAnim = scoreFeedback.GetComponentInChildren<TextAnim>();
         textAnim.enabled = true;
         Find<GameManager>().endCinematic.SetActive(true);
