@@ -343,8 +343,9 @@ public class CamMover : MonoBehaviour
     }
 
     /// <summary>
-    /// Goes to secondFov, waits 0.1 s, then settles one degree narrower than where it started. Each
-    /// leg ends when Lerp clamps to its goal.
+    /// Goes to secondFov, waits 0.1 s, then ends one degree narrower than where it started. Each
+    /// leg ends once progress has passed 1 and Lerp has clamped to its goal, since LateUpdate
+    /// smooths the FOV between frames.
     /// </summary>
     public IEnumerator ZoomPingPongAnim(float secondFov)
     {
@@ -355,7 +356,7 @@ public class CamMover : MonoBehaviour
             //Go to secondFov
             float progress = 0.0f;
             float step = 0.10f;
-            while (cam.fieldOfView != secondFov)
+            while (progress < 1.0f + step)
             {
                 cam.fieldOfView = Mathf.Lerp(startFov, secondFov, progress);
                 progress += step;
@@ -367,7 +368,7 @@ public class CamMover : MonoBehaviour
             //Return back to startFov
             progress = 0.0f;
             float shieldZoom = startFov - 1.0f;
-            while (cam.fieldOfView != shieldZoom)
+            while (progress < 1.0f + step)
             {
                 cam.fieldOfView = Mathf.Lerp(secondFov, shieldZoom, progress);
                 progress += step;

@@ -465,7 +465,8 @@ public class SkinShop : MonoBehaviour
             case "stars":
                 if (thisSkinUnlock.Contains("level"))
                 {
-                    _progress = 3.3333333f;
+                    // One star of the level's three, as the world count below takes one a level.
+                    _progress = 1f / 3f;
                 }
                 else if (thisSkinUnlock.Contains("world"))
                 {
