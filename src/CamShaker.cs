@@ -63,6 +63,10 @@ public class CamShaker : MonoBehaviour
     public void SetTremble(bool state)
     {
         isTrembling = state;
+        if (!state)
+        {
+            cam.transform.localPosition = initialLocalPos;
+        }
     }
 
     /// <summary>

@@ -1243,6 +1243,7 @@ public class GameManager : MonoBehaviour
         {
             cam.fieldOfView = cam.fieldOfView + zoomAtEachStep;
             yield return new WaitForEndOfFrame();
+            loopCount++;
           if (loopCount>500) { break; }
         }
 
@@ -1260,6 +1261,7 @@ public class GameManager : MonoBehaviour
         {
             cam.fieldOfView += zoomAtEachStep;
             yield return new WaitForEndOfFrame();
+            loopCount++;
             if (loopCount>500) { break; }
         }
 
