@@ -998,6 +998,10 @@ public class GameManager : MonoBehaviour
         {
             File.Delete(Application.persistentDataPath + "/playerInfo.dat");
             Debug.Log("SAVE FILE WAS DELETED");
+            // The saved values that Awake gives no default go back to a new profile's.
+            skinStates = null;
+            hapticsDisabled = false;
+            VoiceDisabled = false;
             // Reloads scene 1 so Awake runs again with no save file. If no file exists, nothing
             // happens.
             SceneManager.LoadScene(1);

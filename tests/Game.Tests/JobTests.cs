@@ -272,9 +272,12 @@ public class JobTests : SceneTest
         Assert.Equal("locked", GameManager.skinStates[5]);
 
         OpenCheats();
+        Play("tap Cheat_UnlockAllSkins", "wait 0.5");
+        OpenCheats();
         Play("tap Cheat_EraseProfile", "wait 0.5");
         Assert.False(File.Exists(SavePath));
         Assert.Equal(0, GameManager.currentLevel);
+        Assert.Equal("locked", GameManager.skinStates[5]);
     }
 
     [Fact]
