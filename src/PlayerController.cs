@@ -647,6 +647,16 @@ public class PlayerController : MonoBehaviour
 
 		}
 
+		// Growth after the snapshot turned tail parts into body, showed them and switched on
+		// colliders; the last five go back to the tail that AddBodyPart leaves at this length.
+		for (int i = Mathf.Max(0, snakeBodyPartsList.Count - 5); i < snakeBodyPartsList.Count; i++)
+		{
+			snakeBodyPartsList[i].tag = "PlayerTail";
+			snakeBodyPartsList[i].GetComponent<SphereCollider>().radius = snakeBodyPart.GetComponent<SphereCollider>().radius;
+			snakeBodyPartsList[i].GetComponent<SphereCollider>().enabled = snakeBodyPartsList.Count >= 10 && i >= 5;
+			snakeBodyPartsList[i].GetComponent<MeshRenderer>().enabled = i == snakeBodyPartsList.Count - 5;
+		}
+
 		player.transform.position = playerPos_Backup3;
 		player.transform.rotation = playerRot_Backup3;
 		previousDirection = previousDirectionBackup3;

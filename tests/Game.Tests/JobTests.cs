@@ -153,6 +153,10 @@ public class JobTests : SceneTest
         // Three Selectors back from the death: the far side's junction, reached moving right.
         Assert.Equal(new Vector3(10, 2, 20), Head);
         Assert.True(Find<PlayerController>().GetComponent<SphereCollider>().enabled);
+        // The restored snake's last five parts are its tail again, the first of them shown.
+        int parts = Find<PlayerController>().GetBodyPartsNumber();
+        Assert.Equal("PlayerTail", Named("Snake_" + (parts - 5)).tag);
+        Assert.False(Named("Snake_" + (parts - 4)).GetComponent<MeshRenderer>().enabled);
         Swipes("left", "down");
         Assert.Equal(new Vector3(10, 2, 10), Head);
     }
