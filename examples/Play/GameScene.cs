@@ -186,7 +186,6 @@ public static class GameScene
         scoreFeedbackText.AddComponent<SuperTextMesh>().size = 8;
         TextAnim textAnim = scoreFeedbackText.AddComponent<TextAnim>();
         textAnim.speed = 10;
-        textAnim.enabled = false;
 
         // The camera rig: rig, turning axis (with the intro animator), camera.
         GameObject camRig = new GameObject("CamRig");

@@ -216,7 +216,6 @@ public class MapPieceTests : SceneTest
         GameObject scoreFeedback = Find<Playerball>().scoreFeedback3dText;
         scoreFeedback.SetActive(true);
         TextAnim textAnim = scoreFeedback.GetComponentInChildren<TextAnim>();
-        textAnim.enabled = true;
         Find<GameManager>().endCinematic.SetActive(true);
         GameObject camRig = Find<GameManager>().camDummy;
         float fov = Find<Camera>().fieldOfView;
