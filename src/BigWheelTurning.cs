@@ -9,10 +9,6 @@ public class BigWheelTurning : MonoBehaviour
 
     public float turnSpeedAndDir;
 
-    public BigWheelTurning()
-    {
-    }
-
     private void FixedUpdate()
     {
         axisToRotate.MoveRotation(axisToRotate.rotation + turnSpeedAndDir * Time.fixedDeltaTime);

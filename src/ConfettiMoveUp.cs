@@ -4,10 +4,6 @@ public class ConfettiMoveUp : MonoBehaviour
 {
     public float verticalMoveSpeed;
 
-    public ConfettiMoveUp()
-    {
-    }
-
     private void Update()
     {
         // Scaling by deltaTime makes the speed units per second, so a negative value moves the

@@ -85,10 +85,10 @@ public class Playerball : MonoBehaviour
 		trailTimeShield = 0.5f;
 		// Level is clamped to 0..100 so the respawn buffer below falls linearly from 5s at level 0
 		// to 0s at level 100, e.g. level 40 gives 5 - 2 = 3s.
-		float num = Mathf.Clamp(GameManager.currentLevel, 0, 100);
-		float num2 = 5f - num / 20f;
+		float clampedLevel = Mathf.Clamp(GameManager.currentLevel, 0, 100);
+		float respawnBuffer = 5f - clampedLevel / 20f;
 		// Keeps the buffer at least 1s, so from level 80 upward it stays at 1s.
-		bufferTimeBeforeEnemyRespawn = Mathf.Clamp(num2, 1f, 10f);
+		bufferTimeBeforeEnemyRespawn = Mathf.Clamp(respawnBuffer, 1f, 10f);
 		pelletsRemainingForNextBodypart = pelletsNeededToGainBodypart;
 		alreadyPassedNearTail = false;
 	}
@@ -115,16 +115,15 @@ public class Playerball : MonoBehaviour
 	{
 		Debug.Log(Time.time + " - PLAYERBALL >> DIE FROM BUMP INTO BODY");
 		SettingsObject<VibrationManager>.Instance.Vibrate(VibrationManager.VibrationType.NotificationFailure);
-		reactionParticle1.transform.position = base.transform.position;
+		reactionParticle1.transform.position = transform.position;
 		reactionParticle1.Play();
 		gameManager.GameOver();
-		base.enabled = false;
+		enabled = false;
 	}
 
 	public void UpdateTrailEffect(bool shieldOn)
 	{
-		ParticleSystem component = shieldEffect.GetComponent<ParticleSystem>();
-		ParticleSystem.EmissionModule emission = component.emission;
+		ParticleSystem.EmissionModule emission = shieldEffect.GetComponent<ParticleSystem>().emission;
 		emission.rateOverTime = 4f;
 		shieldEffect.SetActive(shieldOn);
 		if (shieldOn)
@@ -200,8 +199,7 @@ public class Playerball : MonoBehaviour
 			break;
 		case "Pellet":
 		{
-			int num = 1;
-			gameManager.UpdateScore(num);
+			gameManager.UpdateScore(1);
 			gameManager.DecrementTotalPellets();
 			// Retagging instead of deactivating leaves the pellet collider in place, so touching
 			// it again lands in the DeadPellet case and resets the combo.
@@ -280,19 +278,19 @@ public class Playerball : MonoBehaviour
 		Debug.Log(Time.time + " - FUNCTION : Destroy Enemy");
 		GameManager.enemyCombo++;
 		// Points scale with the running combo, e.g. the third kill in a row gives 25 * 3 = 75.
-		int num = pointsForEnemyKilled * GameManager.enemyCombo;
+		int points = pointsForEnemyKilled * GameManager.enemyCombo;
 		Vector3 position = colObj.transform.position + Vector3.up * 16f;
 		// A fresh copy is spawned per kill so several scores can show at once without sharing the
 		// tail-bonus text object.
-		GameObject gameObject = Object.Instantiate(scoreFeedback3dText, position, Quaternion.identity);
-		gameObject.SetActive(true);
-		SuperTextMesh componentInChildren = gameObject.GetComponentInChildren<SuperTextMesh>();
-		componentInChildren.text = "+" + num;
-		componentInChildren.size = 12f;
-		gameObject.GetComponentInChildren<TextAnim>().enabled = true;
-		gameManager.UpdateScore(num);
+		GameObject scoreFeedback = Instantiate(scoreFeedback3dText, position, Quaternion.identity);
+		scoreFeedback.SetActive(true);
+		SuperTextMesh scoreText = scoreFeedback.GetComponentInChildren<SuperTextMesh>();
+		scoreText.text = "+" + points;
+		scoreText.size = 12f;
+		scoreFeedback.GetComponentInChildren<TextAnim>().enabled = true;
+		gameManager.UpdateScore(points);
 		gameManager.StartCoroutine(gameManager.SlomoEffect(0.1f, 1.25f));
-		Object.Instantiate(particleKillEnemy, colObj.transform.position, colObj.transform.rotation).SetActive(true);
+		Instantiate(particleKillEnemy, colObj.transform.position, colObj.transform.rotation).SetActive(true);
 		SettingsObject<VibrationManager>.Instance.Vibrate(VibrationManager.VibrationType.ImpactHeavy);
 		gameManager.PlaySoundFromSource3(sound_DestroyObst, 1f);
 	}

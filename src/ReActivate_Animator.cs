@@ -8,12 +8,12 @@ public class ReActivate_Animator : MonoBehaviour
 
 	private void Awake()
 	{
-		this.animator = base.GetComponent<Animator>();
+		animator = GetComponent<Animator>();
 	}
 	
 	private void OnEnable()
 	{
 		// Normalized time 0 restarts the state from its beginning on every enable.
-		this.animator.Play(this.nameOfAnimToPlay, -1, 0f);
+		animator.Play(nameOfAnimToPlay, -1, 0f);
 	}
 }
