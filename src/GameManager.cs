@@ -269,7 +269,7 @@ public class GameManager : MonoBehaviour
         // gives "Level_123".
         if (currentLevel < 10)
         {
-            levelID = "Level_00" + currentLevel; ;
+            levelID = "Level_00" + currentLevel;
         }
         else if (currentLevel < 100)
         {
@@ -414,7 +414,7 @@ public class GameManager : MonoBehaviour
 
     public void AnimateComboGauge()
     {
-        float fillValue = ((float)pelletCombo / (float)comboNeededForShield);
+        float fillValue = pelletCombo / comboNeededForShield;
         comboGaugeFilling.fillAmount = fillValue;
     }
 
@@ -822,7 +822,7 @@ public class GameManager : MonoBehaviour
         // it.
         Vector3 spawnPos = playerBall.transform.position + new Vector3(0, -5f, 0);
         Quaternion quat = confettiExplosion.transform.rotation;
-        ParticleSystem currentConfettiExplo = new ParticleSystem();
+        ParticleSystem currentConfettiExplo;
 
         if (bigConfetti)
         {
@@ -861,7 +861,6 @@ public class GameManager : MonoBehaviour
 
     string GenerateRandomOuchText()
     {
-        string randomOuch = string.Empty;
         // The pool of messages grows with the level. Level 0 gives 1 (case 0 only), level 25 gives
         // ceil(2.5)+1 = 4 (cases 0..3), and the clamp caps it at 11.
         int maxRandomValue = Mathf.CeilToInt(currentLevel * 0.1f) + 1;

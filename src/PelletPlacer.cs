@@ -59,7 +59,7 @@ public class PelletPlacer : MonoBehaviour
                   }
                   if(hit.collider.gameObject.tag == "Waypoint_Placeholder"){
                      Vector3 wpPos = hit.collider.transform.position; 
-                     Waypoint wp = (Waypoint) Instantiate(waypoint, wpPos, Quaternion.identity, rayTrans); 
+                     Waypoint wp = Instantiate(waypoint, wpPos, Quaternion.identity, rayTrans); 
                      // The marker is removed so the spawned waypoint replaces it; its position was
                      // read first.
                      Destroy(hit.collider.gameObject); 

@@ -539,10 +539,9 @@ public class PlayerController : MonoBehaviour
             bodyColorChangedValue_G += bodyColorVariator_G;
             bodyColorChangedValue_B += bodyColorVariator_B;
 
-            float value = 0;
-            bodyPartCurrentColor.r = Mathf.PingPong(bodyColorChangedValue_R, 1) + value;
-            bodyPartCurrentColor.g = Mathf.PingPong(bodyColorChangedValue_G, 1) + value;
-            bodyPartCurrentColor.b = Mathf.PingPong(bodyColorChangedValue_B, 1) + value;
+            bodyPartCurrentColor.r = Mathf.PingPong(bodyColorChangedValue_R, 1);
+            bodyPartCurrentColor.g = Mathf.PingPong(bodyColorChangedValue_G, 1);
+            bodyPartCurrentColor.b = Mathf.PingPong(bodyColorChangedValue_B, 1);
 
             Debug.Log("BODY PART - Current Color After PingPong = " + bodyPartCurrentColor);
         }
@@ -855,7 +854,6 @@ public class PlayerController : MonoBehaviour
     public void SetSwipeDirections(string dir)
     {
         swipedDirection = dir;
-		bool activeTest = player.activeSelf;
 	}
 
     public IEnumerator CancelSwipeAfterDelay(float seconds)
