@@ -121,13 +121,13 @@ public class ColorManager : MonoBehaviour
         refColorObj_indx00_BodyParts.sharedMaterial.SetColor("_Color", currentColorSet[0]); //NOTE THIS SETCOLOR COMPARED TO OTHERS!
         print("COLOR MANAGER >> Assigned color to BodyPart sharedMat = " + refColorObj_indx00_BodyParts.sharedMaterial.color);
         //snake bodies
-        Color darkerColor = currentColorSet[0] * 1.3f;
-        darkerColor.a = 1;
-        Color lighterColor = currentColorSet[0] * 0.6f;
+        Color lighterColor = currentColorSet[0] * 1.3f;
         lighterColor.a = 1;
+        Color darkerColor = currentColorSet[0] * 0.6f;
+        darkerColor.a = 1;
 
 
-        refColorObj_indx00_Pellets.sharedMaterial.color = darkerColor;
+        refColorObj_indx00_Pellets.sharedMaterial.color = lighterColor;
         refColorObj_indx01_Path.sharedMaterial.color = currentColorSet[1];
 
         // SetWaypointsColorMultiplier must run before Start. At the default 0 the waypoints turn

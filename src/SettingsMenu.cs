@@ -61,7 +61,7 @@ public class SettingsMenu : MonoBehaviour
         // Applies the current flags to the button sprites, vibration manager and audio sources at
         // startup.
         RefreshHapticButton();
-        RefreshViceButton();
+        RefreshVoiceButton();
 
       
 
@@ -122,7 +122,7 @@ public class SettingsMenu : MonoBehaviour
     {
         GameManager.VoiceDisabled= !GameManager.VoiceDisabled;
 
-        RefreshViceButton();
+        RefreshVoiceButton();
     }
 
     private void RefreshHapticButton()
@@ -145,7 +145,7 @@ public class SettingsMenu : MonoBehaviour
         }
     }
 
-    private void RefreshViceButton()
+    private void RefreshVoiceButton()
     {
         // All three audio sources follow the one flag, and sound is on when the flag is false.
         if (!GameManager.VoiceDisabled)

@@ -21,9 +21,9 @@ public class TimeFormatter : MonoBehaviour
         int minutes = Mathf.FloorToInt(valueInSeconds / 60F);
         int seconds = Mathf.FloorToInt(valueInSeconds - minutes * 60);
         // Truncates rather than rounds, so 0.999 shows as 99, never 100.
-        int milliseconds = Mathf.FloorToInt((valueInSeconds % 1F) * 100F);
+        int hundredthSeconds = Mathf.FloorToInt((valueInSeconds % 1F) * 100F);
 
-        return string.Format("{0:0}:{1:00}.{2:00}", minutes, seconds, milliseconds);
+        return string.Format("{0:0}:{1:00}.{2:00}", minutes, seconds, hundredthSeconds);
     }
 
     /// <summary>
