@@ -5,10 +5,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The jobs of the game, played from the start's scene with typed commands. Level 0 is a 5 x 5
+/// What a player does in the game, played from the start's scene with typed commands. Level 0 is a 5 x 5
 /// ring with a cross through the spawn at its centre (cell 2,2; x and z are 5 times the cell).
 /// </summary>
-public class JobTests : SceneTest
+public class GameplayTests : SceneTest
 {
     // Eats all 16 pellets of level 0, passing near the tail once on the way.
     static readonly string[] ClearLevel0 = { "up", "left", "right", "down", "left", "right", "right", "up", "left", "down", "right" };
@@ -221,6 +221,21 @@ public class JobTests : SceneTest
         Assert.DoesNotContain("VIBRATION", Play("tap startButtonOnClick"));
     }
 
+    [Fact]
+    public void HapticsAndSoundChoicesSurviveTheNextStart()
+    {
+        Start();
+        Play("wait 0.5", "tap ClickOpenSettings", "tap Click_HapticsButton", "tap Click_voidButton", "tap ClickCloseSettings");
+
+        GameManager.hapticsDisabled = false;
+        GameManager.VoiceDisabled = false;
+        Start();
+        Play("wait 0.5");
+        Assert.True(GameManager.hapticsDisabled);
+        Assert.True(GameManager.VoiceDisabled);
+        Assert.False(Find<GameManager>().audiosource1.enabled);
+    }
+
     void OpenCheats()
     {
         Play("wait 0.5", "tap ClickOpenSettings");
@@ -315,6 +330,13 @@ public class JobTests : SceneTest
 
         Play("key Escape");
         Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void KeyCLogsTheSlowMotionState()
+    {
+        Start();
+        Assert.Contains("SLOMO CHECK - Time.timeScale = 1", Play("wait 0.5", "key C"));
     }
 
     [Fact]
